@@ -4,13 +4,8 @@ using System.Collections.Generic;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Android.Runtime;
 using Android.Support.V4.App;
-using Android.Telephony;
-using Android.Util;
 using Android.Widget;
-using AttendanceSystem.Models;
-using AttendanceSystem.Services;
 using Firebase.Messaging;
 using Newtonsoft.Json;
 
