@@ -25,8 +25,8 @@ public override void OnMessageReceived(RemoteMessage message)
             System.Console.WriteLine("From:" + message.From);
 
             // A message rebuilt in HandleIntent carries only data entries, not a notification
-            // payload, so GetNotification() can return null here.
-            string messageBody = message.GetNotification().Body;
+            // payload, so GetNotification() can return null here; the body is then null.
+            string messageBody = message.GetNotification()?.Body;
             System.Console.WriteLine("Notification Message Body: " + messageBody);
             SendNotification(messageBody, message.Data);
        }

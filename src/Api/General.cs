@@ -237,9 +237,9 @@ namespace AttendanceSystem.Droid.Api
                 sb.Append(messageToSend);
 
                 //Send an email
-                SmtpClient mySmtpClient = new SmtpClient("mail.crashreports.example");
+                using SmtpClient mySmtpClient = new SmtpClient("mail.crashreports.example");
 
-                MailMessage myMail = new MailMessage();
+                using MailMessage myMail = new MailMessage();
                 myMail.From = new MailAddress("crashlog@crashreports.example");
                 myMail.To.Add("support@crashreports.example");
                 myMail.CC.Add("crashlog@crashreports.example");
@@ -249,6 +249,7 @@ namespace AttendanceSystem.Droid.Api
                 // Port 587 is the usual mail submission port. Send blocks, so calling this on the
                 // UI thread stalls it.
                 mySmtpClient.Port = 587;
+                mySmtpClient.EnableSsl = true;
                 mySmtpClient.UseDefaultCredentials = false;
                 mySmtpClient.Credentials = new NetworkCredential("crashlog@crashreports.example", "SMTP_PASSWORD");
                 mySmtpClient.Send(myMail);

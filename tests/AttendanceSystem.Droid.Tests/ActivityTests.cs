@@ -60,6 +60,11 @@ namespace AttendanceSystem.Droid.Tests
             Assert.Null(Prefs.GetString("strUserId", null));
             Assert.Equal(new[] { "Notification 0 [default_channel_id]: BRAVATEC OTG: Signed in on another phone" }, Lines("Notification 0"));
             Assert.Empty(Lines("Activity started"));
+
+            Prefs.Edit().PutString("strUserId", "7").Commit();
+            new MyFirebaseMessagingService().HandleIntent(new Intent().PutExtra("from", "server"));
+            Assert.Null(Prefs.GetString("strUserId", null));
+            Assert.Equal("Notification 0 [default_channel_id]: BRAVATEC OTG: ", Lines("Notification 0").Last());
         }
 
         [Fact]

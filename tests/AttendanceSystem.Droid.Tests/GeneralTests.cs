@@ -1,13 +1,22 @@
 using System;
+using System.Buffers;
+using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Threading;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Graphics;
 using AttendanceSystem.Droid.Api;
-using netDumbster.smtp;
+using MimeKit;
 using SkiaSharp;
+using SmtpServer;
+using SmtpServer.ComponentModel;
+using SmtpServer.Protocol;
+using SmtpServer.Storage;
 using Xunit;
 
 namespace AttendanceSystem.Droid.Tests
@@ -95,26 +104,58 @@ namespace AttendanceSystem.Droid.Tests
         }
 
         [Fact]
-        public void CrashReportIsMailedAndFailureOnlyLogged()
+        public async Task CrashReportIsMailedOverTlsAndFailureOnlyLogged()
         {
             Prefs.Edit().PutString("strUserId", "7").PutString("strDeviceId", "phone-1").Commit();
-            using (var server = SimpleSmtpServer.Start(587))
+            var mails = new MailStore();
+            var request = new CertificateRequest("CN=mail.crashreports.example", RSA.Create(2048), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+            using (var certificate = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1)))
+            using (var trusted = new X509Store(StoreName.Root, StoreLocation.CurrentUser))
             {
-                General.EmailSender("NullReferenceException at AttendanceActivity", Application.Context);
-                var mail = Assert.Single(server.ReceivedEmail);
-                Assert.Equal("crashlog@crashreports.example", mail.FromAddress.Address);
-                Assert.Equal("support@crashreports.example", mail.Headers["To"]);
-                Assert.Equal("crashlog@crashreports.example", mail.Headers["Cc"]);
-                Assert.Equal("Client AttendanceSystem Crash Log", mail.Headers["Subject"]);
-                var body = mail.MessageParts[0].BodyData;
-                foreach (var part in new[] { "UserId:7", "DeviceId:phone-1", "App Version:1.0", "NullReferenceException at AttendanceActivity" })
+                trusted.Open(OpenFlags.ReadWrite);
+                trusted.Add(X509CertificateLoader.LoadCertificate(certificate.RawData));
+                var services = new ServiceProvider();
+                services.Add(mails);
+                var server = new SmtpServer.SmtpServer(new SmtpServerOptionsBuilder().Endpoint(e => e.Port(587).Certificate(certificate)).Build(), services);
+                _ = server.StartAsync(CancellationToken.None);
+                try
                 {
-                    Assert.Contains(part, body);
+                    General.EmailSender("NullReferenceException at AttendanceActivity", Application.Context);
                 }
+                finally
+                {
+                    trusted.Remove(certificate);
+                    server.Shutdown();
+                    await server.ShutdownTask;
+                }
+            }
+            var (mail, secure) = Assert.Single(mails.Received);
+            Assert.True(secure);
+            Assert.Equal("crashlog@crashreports.example", mail.From.ToString());
+            Assert.Equal("support@crashreports.example", mail.To.ToString());
+            Assert.Equal("crashlog@crashreports.example", mail.Cc.ToString());
+            Assert.Equal("Client AttendanceSystem Crash Log", mail.Subject);
+            foreach (var part in new[] { "UserId:7", "DeviceId:phone-1", "App Version:1.0", "NullReferenceException at AttendanceActivity" })
+            {
+                Assert.Contains(part, mail.TextBody);
             }
 
             General.EmailSender("No server", Application.Context);
             Assert.Single(Lines("Exception:"));
+        }
+
+        /// <summary>
+        /// Keeps each mail the test server receives, and whether it came over TLS.
+        /// </summary>
+        class MailStore : IMessageStore
+        {
+            public readonly List<(MimeMessage, bool)> Received = new List<(MimeMessage, bool)>();
+
+            public Task<SmtpResponse> SaveAsync(ISessionContext context, IMessageTransaction transaction, ReadOnlySequence<byte> buffer, CancellationToken cancellationToken)
+            {
+                Received.Add((MimeMessage.Load(new MemoryStream(buffer.ToArray())), context.Pipe.IsSecure));
+                return Task.FromResult(SmtpResponse.Ok);
+            }
         }
     }
 }
