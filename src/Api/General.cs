@@ -155,8 +155,7 @@ namespace AttendanceSystem.Droid.Api
                 // JPEG at quality 50 keeps the Base64 text small. The result grows by about a
                 // third over the byte count, so 30,000 bytes become 40,000 characters.
                 bitmap.Compress(Bitmap.CompressFormat.Jpeg, 50, stream);
-                var st = System.Convert.ToBase64String(stream.ToArray());
-                return st;
+                return System.Convert.ToBase64String(stream.ToArray());
             }
         }
 
