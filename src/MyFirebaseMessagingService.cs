@@ -105,7 +105,7 @@ public override void OnMessageReceived(RemoteMessage message)
             // Android 8.0 (O) and later drop notifications posted to a channel that does not
             // exist, so the channel is created once and reused. Its vibration settings are fixed
             // after creation and ignore later changes.
-            if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.O)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 var importance = NotificationImportance.High;
 
