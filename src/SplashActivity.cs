@@ -87,7 +87,7 @@ namespace AttendanceSystem.Droid
             {
                 // Only errors thrown while setting up the task are caught here. Exceptions inside
                 // the task body are not.
-                Toast.MakeText(context, ex.Message.ToString(), ToastLength.Short).Show();
+                Toast.MakeText(context, ex.Message, ToastLength.Short).Show();
             }
 
         }
